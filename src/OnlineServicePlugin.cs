@@ -237,9 +237,7 @@ namespace OnlineServicePlugin
             XmlDocument configXml = null;
             if (myHost != null && myHost.HtConfigInfo != null)
             {
-                // Throws if the host table has no entry for this plugin's name, because the cast
-                // runs before the null check on the document.
-                configXml = ((PluginConfigInfo)myHost.HtConfigInfo[myName]).XmlDoc;
+                configXml = (myHost.HtConfigInfo[myName] as PluginConfigInfo)?.XmlDoc;
             }
             // Without a configuration document the plugin is disabled and the server address and
             // URL stay empty.

@@ -43,6 +43,15 @@ namespace Tests
         }
 
         [Fact]
+        public void Initialize_WithoutConfigEntry_LeavesPluginDisabled()
+        {
+            new ExampleHost(myPlugin, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "missing.xml"), "0");
+            myPlugin.Initialize();
+            Assert.False(myPlugin.IsEnable);
+            Assert.Equal(string.Empty, myPlugin.CommunicationUrl);
+        }
+
+        [Fact]
         public void Initialize_ServerIndexMinusOne_PicksListedServer()
         {
             SetNode(Host("1"), "CurNetcomServer", "-1");
