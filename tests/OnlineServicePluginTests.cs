@@ -16,7 +16,7 @@ namespace Tests
         /// <summary>
         /// 由示例宿主载入随插件发布的 LorviLia.xml，返回其配置文档以便改写
         /// </summary>
-        private XmlDocument Host(string curServer)
+        private XmlDocument LoadShippedConfig(string curServer)
         {
             ExampleHost host = new ExampleHost(myPlugin, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, myPlugin.ConfigFileName), curServer);
             return ((PluginConfigInfo)host.HtConfigInfo[myPlugin.Name]).XmlDoc;
@@ -33,7 +33,7 @@ namespace Tests
         [InlineData("1", 8082)]
         public void Initialize_ShippedConfig_BuildsUrlFromChosenServerList(string curServer, int port)
         {
-            Host(curServer);
+            LoadShippedConfig(curServer);
             myPlugin.Initialize();
             Assert.True(myPlugin.IsEnable);
             Assert.Equal("在线客服", myPlugin.Text);
@@ -54,7 +54,7 @@ namespace Tests
         [Fact]
         public void Initialize_ServerIndexMinusOne_PicksListedServer()
         {
-            SetNode(Host("1"), "CurNetcomServer", "-1");
+            SetNode(LoadShippedConfig("1"), "CurNetcomServer", "-1");
             myPlugin.Initialize();
             Assert.Contains(myPlugin.Port, new[] { 8081, 8082 });
         }
@@ -62,7 +62,7 @@ namespace Tests
         [Fact]
         public void Initialize_HttpAndDisplayTypesNodes_OverrideDefaults()
         {
-            XmlDocument configXml = Host("0");
+            XmlDocument configXml = LoadShippedConfig("0");
             SetNode(configXml, "Http", "https://");
             SetNode(configXml, "DisplayTypes", "2");
             myPlugin.Initialize();
@@ -73,7 +73,7 @@ namespace Tests
         [Fact]
         public void Initialize_EnableNotTrue_LeavesPluginDisabled()
         {
-            SetNode(Host("0"), "Enable", "no");
+            SetNode(LoadShippedConfig("0"), "Enable", "no");
             myPlugin.Initialize();
             Assert.False(myPlugin.IsEnable);
         }
@@ -81,7 +81,7 @@ namespace Tests
         [Fact]
         public void GetForm_OpensBrowserWindowAndReusesItUntilClosed()
         {
-            Host("0");
+            LoadShippedConfig("0");
             myPlugin.Initialize();
             string info = string.Empty;
             Form form = myPlugin.GetForm(false, ref info);
