@@ -220,8 +220,8 @@ namespace OnlineServicePlugin
         /// <summary>
         /// 参考的其他模块加载后注入
         /// </summary>
-        /// <param name="_LogoutEvent"></param>
-        public void SetLockTree(EventLockTree _LogoutEvent)
+        /// <param name="_LockTree"></param>
+        public void SetLockTree(EventLockTree _LockTree)
         {
         }
         /// <summary>

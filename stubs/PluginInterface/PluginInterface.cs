@@ -120,7 +120,7 @@ namespace PluginInterface
         void SetProgressEvent(EventInitData _initDataMainForm);
         void SetUnLock(bool _UnLock);
         void SetPlayMessage(EventPlayMessage _PlayMessage);
-        void SetLockTree(EventLockTree _LogoutEvent);
+        void SetLockTree(EventLockTree _LockTree);
         void CloseForm();
         void Initialize();
         bool AgencyLogon(ref string info);
